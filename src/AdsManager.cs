@@ -422,22 +422,23 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
     }
 
     /// <summary>
-    /// Returns the same fixed string for every name; skuName must not be null.
+    /// Returns the first collected price of each weapon pack, or "$0.99" while none has been
+    /// collected and for every other name; skuName must not be null.
     /// </summary>
     public string GetSkuPrice(string skuName)
     {
         #region Weapon Purchase...
-        if (skuName.Equals("smg_pack"))
+        if (skuName.Equals("smg_pack") && skuDetails.Count > 0)
         {
-            return "$0.99";
+            return skuDetails[0];
         }
-        if (skuName.Equals("ak47_pack"))
+        if (skuName.Equals("ak47_pack") && skuDetails.Count > 1)
         {
-            return "$0.99";
+            return skuDetails[1];
         }
-        if (skuName.Equals("m4_pack"))
+        if (skuName.Equals("m4_pack") && skuDetails.Count > 2)
         {
-            return "$0.99";
+            return skuDetails[2];
         }
         #endregion
         return "$0.99";
