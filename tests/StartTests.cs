@@ -31,8 +31,8 @@ public class StartTests
         {
             manager.gameObject.SendMessage("OnDisable");
             manager.PurchaseProduct(Constants.SKU_SMGPACK);
-            manager.gameObject.SendMessage("OnEnable");
         });
+        Game.Manager.gameObject.SendMessage("OnEnable");
         Assert.Empty(log);
     }
 }
