@@ -122,6 +122,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
         OpenIABEventManager.purchaseFailedEvent -= purchaseFailedEvent;
         OpenIABEventManager.consumePurchaseSucceededEvent -= consumePurchaseSucceededEvent;
         OpenIABEventManager.consumePurchaseFailedEvent -= consumePurchaseFailedEvent;
+        Chartboost.didCloseInterstitial -= Chartboost_didCloseInterstitial;
     }
 
     /// <summary>
@@ -154,7 +155,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
         Chartboost.cacheInterstitial(CBLocation.Default);
         Chartboost.cacheRewardedVideo(CBLocation.Default);
 
-        Appodeal.initialize(appkey, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.BANNER_VIEW);
+        Appodeal.initialize(appkey, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.BANNER);
         // Registered after initialize; the onRewardedVideo methods below are the receivers.
         Appodeal.setRewardedVideoCallbacks(this);
     }
@@ -230,7 +231,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
             return;
         }
 
-        if (Appodeal.isLoaded(Appodeal.BANNER_VIEW))
+        if (Appodeal.isLoaded(Appodeal.BANNER))
         {
             Appodeal.show(Appodeal.BANNER_BOTTOM);
         }
@@ -241,7 +242,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
     public void HideBanner()
     {
         // Hides regardless of the RemoveAds setting.
-        Appodeal.hide(Appodeal.BANNER_VIEW);
+        Appodeal.hide(Appodeal.BANNER);
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace AppodealAds.Unity.Api
     {
         public const int INTERSTITIAL = 1;
         public const int REWARDED_VIDEO = 2;
-        public const int BANNER_VIEW = 4;
+        public const int BANNER = 4;
         public const int BANNER_BOTTOM = 8;
 
         private static int loadedAdTypes;
@@ -60,7 +60,7 @@ namespace AppodealAds.Unity.Api
         /// </summary>
         public static void show(int adType)
         {
-            if (adType == BANNER_BOTTOM && isLoaded(BANNER_VIEW))
+            if (adType == BANNER_BOTTOM && isLoaded(BANNER))
             {
                 Debug.Log("Appodeal: banner shown at the bottom");
             }
@@ -79,7 +79,7 @@ namespace AppodealAds.Unity.Api
 
         public static void hide(int adType)
         {
-            if (adType == BANNER_VIEW)
+            if (adType == BANNER)
             {
                 Debug.Log("Appodeal: banner hidden");
             }

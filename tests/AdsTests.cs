@@ -14,15 +14,15 @@ public class AdsTests
     [Fact]
     public void BannerShowsAtTheBottomUnlessAdsAreRemoved()
     {
-        Assert.Equal(new[] { "Appodeal: banner shown at the bottom" }, Game.Log(manager => manager.ShowBanner()));
+        Assert.Equal(new[] { "Appodeal: banner shown at the bottom", "Appodeal: banner hidden" }, Game.Log(manager =>
+        {
+            manager.ShowBanner();
+            manager.HideBanner();
+        }));
         PlayerPrefs.SetString("RemoveAds", "true");
         try
         {
-            Assert.Equal(new[] { "Appodeal: banner hidden" }, Game.Log(manager =>
-            {
-                manager.ShowBanner();
-                manager.HideBanner();
-            }));
+            Assert.Empty(Game.Log(manager => manager.ShowBanner()));
         }
         finally
         {
