@@ -143,7 +143,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
         // later.
         if (!_isInitialized)
         {
-            InitilaizeOpenIAB();
+            InitializeOpenIAB();
             _isInitialized = true;
         }
 
@@ -163,7 +163,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
     /// All three store entries share the one inspector key, while preferred and available store
     /// names list only Google.
     /// </summary>
-    private void InitilaizeOpenIAB()
+    private void InitializeOpenIAB()
     {
         // Store key here
         var googleKey = base64Key;
