@@ -131,13 +131,13 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
     void Start()
     {
         OpenIAB.mapSku(Constants.SKU_RemoveAdd, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_RemoveAdd);
-        OpenIAB.mapSku("cp_4", OpenIAB_Android.STORE_GOOGLE, "cp_4");
-        OpenIAB.mapSku("cp_5", OpenIAB_Android.STORE_GOOGLE, "cp_5");
-        OpenIAB.mapSku("cp_6", OpenIAB_Android.STORE_GOOGLE, "cp_6");
+        OpenIAB.mapSku(Constants.SKU_CASHPACK4, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_CASHPACK4);
+        OpenIAB.mapSku(Constants.SKU_CASHPACK5, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_CASHPACK5);
+        OpenIAB.mapSku(Constants.SKU_CASHPACK6, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_CASHPACK6);
 
-        OpenIAB.mapSku("smg_pack", OpenIAB_Android.STORE_GOOGLE, "smg_pack");
-        OpenIAB.mapSku("ak47_pack", OpenIAB_Android.STORE_GOOGLE, "ak47_pack");
-        OpenIAB.mapSku("m4_pack", OpenIAB_Android.STORE_GOOGLE, "m4_pack");
+        OpenIAB.mapSku(Constants.SKU_SMGPACK, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_SMGPACK);
+        OpenIAB.mapSku(Constants.SKU_AK47PACK, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_AK47PACK);
+        OpenIAB.mapSku(Constants.SKU_M4PACK, OpenIAB_Android.STORE_GOOGLE, Constants.SKU_M4PACK);
 
         // The flag keeps OpenIAB.init to one call per object; billingSupportedEvent sets it again
         // later.
@@ -429,15 +429,15 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
     public string GetSkuPrice(string skuName)
     {
         #region Weapon Purchase...
-        if (skuName.Equals("smg_pack") && skuDetails.Count > 0)
+        if (skuName.Equals(Constants.SKU_SMGPACK) && skuDetails.Count > 0)
         {
             return skuDetails[0];
         }
-        if (skuName.Equals("ak47_pack") && skuDetails.Count > 1)
+        if (skuName.Equals(Constants.SKU_AK47PACK) && skuDetails.Count > 1)
         {
             return skuDetails[1];
         }
-        if (skuName.Equals("m4_pack") && skuDetails.Count > 2)
+        if (skuName.Equals(Constants.SKU_M4PACK) && skuDetails.Count > 2)
         {
             return skuDetails[2];
         }
@@ -451,7 +451,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
         _isInitialized = true;
         Debug.Log("billingSupportedEvent");
         // Queries all seven mapped SKUs so that purchases and prices are cached in _inventory.
-        OpenIAB.queryInventory(new[] { Constants.SKU_RemoveAdd, "cp_4", "cp_5", "cp_6", "smg_pack", "ak47_pack", "m4_pack" });
+        OpenIAB.queryInventory(new[] { Constants.SKU_RemoveAdd, Constants.SKU_CASHPACK4, Constants.SKU_CASHPACK5, Constants.SKU_CASHPACK6, Constants.SKU_SMGPACK, Constants.SKU_AK47PACK, Constants.SKU_M4PACK });
     }
 
     private void billingNotSupportedEvent(string error)
@@ -471,10 +471,10 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
         // details. Each successful query appends three more.
         if (_inventory != null)
         {
-            if (_inventory.GetSkuDetails("smg_pack") != null)
+            if (_inventory.GetSkuDetails(Constants.SKU_SMGPACK) != null)
             {
 
-                skuDetails.Add(_inventory.GetSkuDetails("smg_pack").Price);
+                skuDetails.Add(_inventory.GetSkuDetails(Constants.SKU_SMGPACK).Price);
             }
             else
             {
@@ -482,20 +482,20 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener, AdsPlacement
                 skuDetails.Add("$0.99");
             }
 
-            if (_inventory.GetSkuDetails("ak47_pack") != null)
+            if (_inventory.GetSkuDetails(Constants.SKU_AK47PACK) != null)
             {
 
-                skuDetails.Add(_inventory.GetSkuDetails("ak47_pack").Price);
+                skuDetails.Add(_inventory.GetSkuDetails(Constants.SKU_AK47PACK).Price);
             }
             else
             {
 
                 skuDetails.Add("$0.99");
             }
-            if (_inventory.GetSkuDetails("m4_pack") != null)
+            if (_inventory.GetSkuDetails(Constants.SKU_M4PACK) != null)
             {
 
-                skuDetails.Add(_inventory.GetSkuDetails("m4_pack").Price);
+                skuDetails.Add(_inventory.GetSkuDetails(Constants.SKU_M4PACK).Price);
             }
             else
             {
